@@ -47,19 +47,18 @@ public class LevelManager : MonoBehaviour {
 
 
     /// <summary>
-    /// Saves only when the new stage number is higher than the stage read at load, so replaying an
+    /// Saves only when the new stage number is higher than the saved stage, so replaying an
     /// earlier stage never lowers the save. Both strings must hold plain integers, or int.Parse
     /// throws a FormatException.
     /// </summary>
     private void writeGameData(string levelUp)
     {
-        // This is the value loaded by readGameData, not any value written later in the session, so
-        // a second write in one session compares against the stage read at load.
         int crnLevel = int.Parse(progress);
         int clevel = int.Parse(levelUp);
         if(clevel>crnLevel)
         {
             File.WriteAllText(Application.dataPath + "/gameSave.txt", levelUp);
+            progress = levelUp;
         }
         
     }
@@ -255,19 +254,19 @@ public class LevelManager : MonoBehaviour {
             // of going back to the start level.
             currentLevel = Instantiate(currentLevelPrefab, new Vector3(0, 0, 0), Quaternion.identity);
             timeLeft = (currentLevel.GetComponent<levelConfig>().timeLimit);
-            // The stage bonus here uses 15 s per level for levels 11 to 30. For example, level 15
-            // gets +(15-10)*15 = 75 s on top of timeLimit.
+            // The restarted level gets its stage's bonus, 10 s per level for levels 11 to 30. For
+            // example, level 15 gets +(15-10)*10 = 50 s on top of timeLimit.
             if ((playerLevel <= 20) & (playerLevel > 10))
             {
                 Destroy(iceWall);
                 iceWall = Instantiate(solidIce, new Vector3(0, 0, 0), Quaternion.identity);
-                timeLeft = timeLeft + (playerLevel - 10) * 15;
+                timeLeft = timeLeft + (playerLevel - 10) * 10;
             }
             else if ((playerLevel <= 30) & (playerLevel > 20))
             {
                 Destroy(iceWall);
                 iceWall = Instantiate(movingIce, new Vector3(0, 0, 0), Quaternion.identity);
-                timeLeft = timeLeft + (playerLevel - 20) * 15;
+                timeLeft = timeLeft + (playerLevel - 20) * 10;
             }
             else if ((playerLevel <= 40) & (playerLevel > 30))
             {
