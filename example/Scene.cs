@@ -129,7 +129,7 @@ public static class Scene
             report += "\nMenu: " + string.Join(" ", GameObject.FindGameObjectsWithTag("menu").Concat(GameObject.FindGameObjectsWithTag("menuMulti"))
                 .Where(button => button.transform.localScale.x != 0).Select(button => button.name));
         string ice = GameObject.Find("SolidIce(Clone)") != null ? "solid" : GameObject.Find("MovingIce(Clone)") != null ? "moving" : "none";
-        report += "\nSkybox: " + RenderSettings.skybox.name + " | Music: " + Scene.levelManager.GetComponent<AudioSource>().clip.name + " | Ice wall: " + ice;
+        report += "\nSkybox: " + RenderSettings.skybox.name + " | Music: " + levelManager.GetComponent<AudioSource>().clip.name + " | Ice wall: " + ice;
         return report + "\nBlocks left: " + string.Join(" ", GameObject.FindGameObjectsWithTag("blocks").Select(block => block.name));
     }
 }

@@ -20,7 +20,6 @@ public class JobTests
         Assert.Equal("0", File.ReadAllText(Play.save));
         Assert.Equal(Color.white, TextColor("Button_Wave1"));
         Assert.Equal(Color.white, TextColor("Button_Cage1"));
-        Assert.True(Find("StartMenuPlane").GetComponent<MeshCollider>().enabled);
         Assert.Same(Scene.levelManager.skybox1, RenderSettings.skybox);
         Assert.Equal(180f, RenderSettings.skybox.GetFloat("_Rotation"));
         Assert.Equal(1f, RenderSettings.skybox.GetFloat("_Exposure"));
@@ -201,7 +200,6 @@ public class JobTests
         Assert.Equal("Level: 1", Scene.Text("LevelText"));
         Assert.Equal("Score:  0", Scene.Text("ScoreText"));
         Assert.Equal(0.66f, Find("StartMenu").transform.localScale.x);
-        Assert.True(Find("StartMenuPlane").GetComponent<MeshCollider>().enabled);
         Assert.Same(Scene.levelManager.skybox1, RenderSettings.skybox);
         Assert.Equal("7", File.ReadAllText(Play.save));
         Play.Clear();

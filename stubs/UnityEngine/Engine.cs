@@ -20,7 +20,6 @@ namespace UnityEngine
             roots.Clear();
             destroyAt.Clear();
             Time.time = 0;
-            RenderSettings.skybox = null;
         }
 
         // Takes an object out of the scene: it becomes a prefab that Instantiate copies.

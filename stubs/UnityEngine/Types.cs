@@ -16,11 +16,10 @@ namespace UnityEngine
         }
     }
 
+    // Rotations are not kept: nothing here is drawn.
     public struct Quaternion
     {
-        public float x, y, z, w;
-
-        public static Quaternion identity => new Quaternion { w = 1 };
+        public static Quaternion identity => new Quaternion();
     }
 
     public struct Color
