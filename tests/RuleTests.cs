@@ -46,16 +46,20 @@ public class RuleTests
         Assert.NotNull(GameObject.Find(ice + "(Clone)"));
     }
 
+    // A fresh save that reaches stage 2 keeps it when stage 1 is replayed in the same run.
     [Fact]
     public void AnEarlierStageNeverLowersTheSave()
     {
-        Play.Start("3");
+        Play.Start();
         LevelManager.playerLevel = 10;
+        Play.Clear();
+        Assert.Equal("2", File.ReadAllText(Play.save));
 
+        Scene.Throw("Button_Wave1");
         Play.Clear();
 
-        Assert.Equal("Level: 11", Scene.Text("LevelText"));
-        Assert.Equal("3", File.ReadAllText(Play.save));
+        Assert.Equal("Level: 2", Scene.Text("LevelText"));
+        Assert.Equal("2", File.ReadAllText(Play.save));
     }
 
     // Pair 1 is always unlocked, and pair n+1 only when the save is above n.
