@@ -39,7 +39,9 @@ public class BallStrike : MonoBehaviour
 		{
 			other.collider.gameObject.GetComponent<Renderer>().material.color=ballColor;
 			
-			// The delay keeps the recoloured block visible briefly.
+			// The collider goes off at once, so the block scores only once; the delay keeps the
+			// recoloured block visible briefly.
+			other.collider.enabled = false;
 			Destroy (other.collider.gameObject, 0.3f);
 			//we only increment the score when we hit a block
 			player1Score = player1Score +100;
