@@ -53,6 +53,7 @@ public class RuleTests
         Play.Start();
         LevelManager.playerLevel = 10;
         Play.Clear();
+        Assert.Equal("Level: 11", Scene.Text("LevelText"));
         Assert.Equal("2", File.ReadAllText(Play.save));
 
         Scene.Throw("Button_Wave1");
