@@ -5,7 +5,7 @@ public class BallStrike : MonoBehaviour
 {
 	public static int player1Score;
 	public float lifeTime=7f;
-	public Color ballColor=new Color(1,0,0,1);
+	public Color ballColor=Color.red;
 	Color solidColor;
 	GameObject scoreBoard;
 	GameObject SM;

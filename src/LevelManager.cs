@@ -164,8 +164,8 @@ public class LevelManager : MonoBehaviour {
         menuLevelSelect = 0;
         restartMenu();
 
-        GameObject.Find("Button_Wave1").GetComponent<Text>().color = new Color(1, 1, 1, 1);
-        GameObject.Find("Button_Cage1").GetComponent<Text>().color = new Color(1, 1, 1, 1);
+        GameObject.Find("Button_Wave1").GetComponent<Text>().color = Color.white;
+        GameObject.Find("Button_Cage1").GetComponent<Text>().color = Color.white;
         
 
         //Static exposures to maintain skybox lighting parameters

@@ -56,7 +56,7 @@ public class JobTests
 
         Scene.Throw("Block1");
 
-        Assert.Equal(new Color(1, 0, 0, 1), block.GetComponent<Renderer>().material.color);
+        Assert.Equal(Color.red, block.GetComponent<Renderer>().material.color);
         Assert.Equal("Score:  100", Scene.Text("ScoreText"));
         Assert.Equal(0f, Find("StartMenu").transform.localScale.x);
         Assert.Equal(0f, Find("EnvMenu").transform.localScale.x);

@@ -34,6 +34,7 @@ namespace UnityEngine
             this.a = a;
         }
 
+        public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
         public static Color white => new Color(1, 1, 1, 1);
     }
