@@ -29,7 +29,7 @@ public static class Scene
 
         foreach (string text in new[] { "ScoreText", "BallsText", "LevelText", "LivesText", "TimerText", "TitleText", "TypeWritter" })
             new GameObject(text).AddComponent<Text>();
-        GameObject.Find("TitleText").transform.localScale = new Vector3(0, 0, 0);
+        GameObject.Find("TitleText").transform.localScale = Vector3.zero;
 
         Transform startMenu = Menu("StartMenu", "StartMenuPlane");
         Transform envMenu = Menu("EnvMenu", "EnvMenuPlane");
@@ -97,7 +97,7 @@ public static class Scene
     // scene with its collider enabled, and leaves it a frame later when the ball is still there.
     public static GameObject Throw(string target)
     {
-        GameObject thrown = Object.Instantiate(ball, new Vector3(0, 0, 0), Quaternion.identity);
+        GameObject thrown = Object.Instantiate(ball, Vector3.zero, Quaternion.identity);
         Engine.Frame(step);
         GameObject hit = target == null ? null : GameObject.Find(target);
         Collider collider = hit == null ? null : hit.GetComponent<Collider>();

@@ -50,8 +50,8 @@ public class BallStrike : MonoBehaviour
 			EM = GameObject.Find ("EnvMenu");
 			// Scaling to zero hides the menus but keeps them active, so later hits can still find
 			// them by name.
-			SM.transform.localScale = new Vector3(0,0,0);
-			EM.transform.localScale = new Vector3(0,0,0);
+			SM.transform.localScale = Vector3.zero;
+			EM.transform.localScale = Vector3.zero;
 		}
 		
 		if (other.gameObject.tag == "menu") {

@@ -197,7 +197,7 @@ public class LevelManager : MonoBehaviour {
 
 
         //Sets current level to world space origin and sets timer based on that level's prefered time
-        currentLevel = Instantiate(currentLevelPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+        currentLevel = Instantiate(currentLevelPrefab, Vector3.zero, Quaternion.identity);
         // The countdown always starts from the timeLimit of the level prefab that was actually
         // spawned.
         timeLeft = (currentLevel.GetComponent<levelConfig>().timeLimit);
@@ -222,7 +222,7 @@ public class LevelManager : MonoBehaviour {
             currentLevelPrefab = startLevel;
             Destroy(lastLevel);
             playerLevel = 1;
-            currentLevel = Instantiate(startLevel, new Vector3(0, 0, 0), Quaternion.identity);
+            currentLevel = Instantiate(startLevel, Vector3.zero, Quaternion.identity);
             livesLeftDisplay = GameObject.Find("LivesText");
             livesLeftDisplay.GetComponent<Text>().text = "Lives: " + playerLives.ToString();
             GameObject.Find("LevelText").GetComponent<Text>().text = "Level: " + playerLevel.ToString();
@@ -252,20 +252,20 @@ public class LevelManager : MonoBehaviour {
             livesLeftDisplay.GetComponent<Text>().text = "Lives: " + playerLives.ToString();
             // The same prefab is respawned, so a timed-out level restarts where it stood instead
             // of going back to the start level.
-            currentLevel = Instantiate(currentLevelPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+            currentLevel = Instantiate(currentLevelPrefab, Vector3.zero, Quaternion.identity);
             timeLeft = (currentLevel.GetComponent<levelConfig>().timeLimit);
             // The restarted level gets its stage's bonus, 10 s per level for levels 11 to 30. For
             // example, level 15 gets +(15-10)*10 = 50 s on top of timeLimit.
             if ((playerLevel <= 20) & (playerLevel > 10))
             {
                 Destroy(iceWall);
-                iceWall = Instantiate(solidIce, new Vector3(0, 0, 0), Quaternion.identity);
+                iceWall = Instantiate(solidIce, Vector3.zero, Quaternion.identity);
                 timeLeft = timeLeft + (playerLevel - 10) * 10;
             }
             else if ((playerLevel <= 30) & (playerLevel > 20))
             {
                 Destroy(iceWall);
-                iceWall = Instantiate(movingIce, new Vector3(0, 0, 0), Quaternion.identity);
+                iceWall = Instantiate(movingIce, Vector3.zero, Quaternion.identity);
                 timeLeft = timeLeft + (playerLevel - 20) * 10;
             }
             else if ((playerLevel <= 40) & (playerLevel > 30))
@@ -278,14 +278,14 @@ public class LevelManager : MonoBehaviour {
             {
                 Destroy(iceWall);
                 RenderSettings.skybox = skybox5;
-                iceWall = Instantiate(solidIce, new Vector3(0, 0, 0), Quaternion.identity);
+                iceWall = Instantiate(solidIce, Vector3.zero, Quaternion.identity);
                 timeLeft = timeLeft + (playerLevel - 40) * 15;
             }
             else if ((playerLevel <= 60) & (playerLevel > 50))
             {
                 Destroy(iceWall);
                 RenderSettings.skybox = skybox6;
-                iceWall = Instantiate(movingIce, new Vector3(0, 0, 0), Quaternion.identity);
+                iceWall = Instantiate(movingIce, Vector3.zero, Quaternion.identity);
                 timeLeft = timeLeft + (playerLevel - 50) * 15;
             }
 
@@ -308,7 +308,7 @@ public class LevelManager : MonoBehaviour {
         Destroy(lastLevel);
         playerLevel = 1;
         activatePulsate = false;
-        currentLevel = Instantiate(startLevel, new Vector3(0, 0, 0), Quaternion.identity);
+        currentLevel = Instantiate(startLevel, Vector3.zero, Quaternion.identity);
         livesLeftDisplay = GameObject.Find("LivesText");
         livesLeftDisplay.GetComponent<Text>().text = "Lives: " + playerLives.ToString();
         GameObject.Find("LevelText").GetComponent<Text>().text = "Level: " + playerLevel.ToString();
@@ -398,7 +398,7 @@ public class LevelManager : MonoBehaviour {
             {
                 activatePulsate = false;
             }
-            currentLevel = Instantiate(currentLevelPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+            currentLevel = Instantiate(currentLevelPrefab, Vector3.zero, Quaternion.identity);
             timeLeft = (currentLevel.GetComponent<levelConfig>().timeLimit);
             // Play pauses after each cleared level until isPlaying is set true again.
             isPlaying = false;
@@ -431,7 +431,7 @@ public class LevelManager : MonoBehaviour {
                     GameObject.Find("EventSystem").GetComponent<AudioSource>().Play();
                 }
 
-                iceWall = Instantiate(solidIce, new Vector3(0, 0, 0), Quaternion.identity);
+                iceWall = Instantiate(solidIce, Vector3.zero, Quaternion.identity);
                 // Clearing into stage 2 adds 10 s per level past 10. For example, entering level
                 // 13 adds 30 s.
                 timeLeft = timeLeft + (playerLevel - 10) * 10;
@@ -447,7 +447,7 @@ public class LevelManager : MonoBehaviour {
                     GameObject.Find("EventSystem").GetComponent<AudioSource>().clip = GameObject.Find("EventSystem").GetComponent<LevelManager>().bgmusic3;
                     GameObject.Find("EventSystem").GetComponent<AudioSource>().Play();
                 }
-                iceWall = Instantiate(movingIce, new Vector3(0, 0, 0), Quaternion.identity);
+                iceWall = Instantiate(movingIce, Vector3.zero, Quaternion.identity);
                 timeLeft = timeLeft + (playerLevel - 20) * 10;
                 writeGameData("3");
             }
@@ -472,7 +472,7 @@ public class LevelManager : MonoBehaviour {
                     GameObject.Find("EventSystem").GetComponent<AudioSource>().clip = GameObject.Find("EventSystem").GetComponent<LevelManager>().bgmusic5;
                     GameObject.Find("EventSystem").GetComponent<AudioSource>().Play();
                 }
-                iceWall = Instantiate(solidIce, new Vector3(0, 0, 0), Quaternion.identity);
+                iceWall = Instantiate(solidIce, Vector3.zero, Quaternion.identity);
                 // Stages 5 and 6 add 15 s per level past the stage start. For example, level 42
                 // adds 30 s.
                 timeLeft = timeLeft + (playerLevel - 40) * 15;
@@ -487,7 +487,7 @@ public class LevelManager : MonoBehaviour {
                     GameObject.Find("EventSystem").GetComponent<AudioSource>().clip = GameObject.Find("EventSystem").GetComponent<LevelManager>().bgmusic6;
                     GameObject.Find("EventSystem").GetComponent<AudioSource>().Play();
                 }
-                iceWall = Instantiate(movingIce, new Vector3(0, 0, 0), Quaternion.identity);
+                iceWall = Instantiate(movingIce, Vector3.zero, Quaternion.identity);
                 timeLeft = timeLeft + (playerLevel - 50) * 15;
                 writeGameData("6");
             }
@@ -534,9 +534,9 @@ public class LevelManager : MonoBehaviour {
         currentLevelPrefab = startLevel;
         // A zero scale hides the menus. The menu planes and button colliders are disabled too, so
         // they cannot be clicked while hidden.
-        SM.transform.localScale = new Vector3(0f, 0f, 0f);
+        SM.transform.localScale = Vector3.zero;
         SM.GetComponentInChildren<Text>().color = Color.green;
-        EM.transform.localScale = new Vector3(0f, 0f, 0f);
+        EM.transform.localScale = Vector3.zero;
         EM.GetComponentInChildren<Text>().color = Color.green;
         GameObject.Find("Button_Wave1").GetComponent<BoxCollider>().enabled = false;
         GameObject.Find("Button_Cage1").GetComponent<BoxCollider>().enabled = false;
@@ -567,7 +567,7 @@ public class LevelManager : MonoBehaviour {
             activatePulsate = false;
         }
 
-        currentLevel = Instantiate(currentLevelPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+        currentLevel = Instantiate(currentLevelPrefab, Vector3.zero, Quaternion.identity);
         timeLeft = (currentLevel.GetComponent<levelConfig>().timeLimit);
         // The chosen level waits until isPlaying is set true again before the timer runs.
         isPlaying = false;
@@ -595,7 +595,7 @@ public class LevelManager : MonoBehaviour {
                 GameObject.Find("EventSystem").GetComponent<AudioSource>().Play();
             }
 
-            iceWall = Instantiate(solidIce, new Vector3(0, 0, 0), Quaternion.identity);
+            iceWall = Instantiate(solidIce, Vector3.zero, Quaternion.identity);
             // The bonus for stages 2 and 3 is 10 s per level past the stage start. For example,
             // lvl 25 adds 50 s.
             timeLeft = timeLeft + (playerLevel - 10) * 10;
@@ -610,7 +610,7 @@ public class LevelManager : MonoBehaviour {
                 GameObject.Find("EventSystem").GetComponent<AudioSource>().clip = GameObject.Find("EventSystem").GetComponent<LevelManager>().bgmusic3;
                 GameObject.Find("EventSystem").GetComponent<AudioSource>().Play();
             }
-            iceWall = Instantiate(movingIce, new Vector3(0, 0, 0), Quaternion.identity);
+            iceWall = Instantiate(movingIce, Vector3.zero, Quaternion.identity);
             timeLeft = timeLeft + (playerLevel - 20) * 10;
         }
         else if ((playerLevel <= 40) & (playerLevel > 30))
@@ -633,7 +633,7 @@ public class LevelManager : MonoBehaviour {
                 GameObject.Find("EventSystem").GetComponent<AudioSource>().clip = GameObject.Find("EventSystem").GetComponent<LevelManager>().bgmusic5;
                 GameObject.Find("EventSystem").GetComponent<AudioSource>().Play();
             }
-            iceWall = Instantiate(solidIce, new Vector3(0, 0, 0), Quaternion.identity);
+            iceWall = Instantiate(solidIce, Vector3.zero, Quaternion.identity);
             timeLeft = timeLeft + (playerLevel - 40) * 15;
         }
         else if ((playerLevel <= 60) & (playerLevel > 50))
@@ -645,7 +645,7 @@ public class LevelManager : MonoBehaviour {
                 GameObject.Find("EventSystem").GetComponent<AudioSource>().clip = GameObject.Find("EventSystem").GetComponent<LevelManager>().bgmusic6;
                 GameObject.Find("EventSystem").GetComponent<AudioSource>().Play();
             }
-            iceWall = Instantiate(movingIce, new Vector3(0, 0, 0), Quaternion.identity);
+            iceWall = Instantiate(movingIce, Vector3.zero, Quaternion.identity);
             timeLeft = timeLeft + (playerLevel - 50) * 15;
         }
 
