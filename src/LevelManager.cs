@@ -218,9 +218,8 @@ public class LevelManager : MonoBehaviour {
             playerLives = 3;
             BallStrike.resetGame();
             timeLeft = startLevel.GetComponent<levelConfig>().timeLimit;
-            GameObject lastLevel = currentLevel;
             currentLevelPrefab = startLevel;
-            Destroy(lastLevel);
+            Destroy(currentLevel);
             playerLevel = 1;
             currentLevel = Instantiate(startLevel, Vector3.zero, Quaternion.identity);
             livesLeftDisplay = GameObject.Find("LivesText");
@@ -246,8 +245,7 @@ public class LevelManager : MonoBehaviour {
         }
         else
         {
-            GameObject lastLevel = currentLevel;
-            Destroy(lastLevel);
+            Destroy(currentLevel);
             livesLeftDisplay = GameObject.Find("LivesText");
             livesLeftDisplay.GetComponent<Text>().text = "Lives: " + playerLives.ToString();
             // The same prefab is respawned, so a timed-out level restarts where it stood instead
@@ -304,8 +302,7 @@ public class LevelManager : MonoBehaviour {
         playerLives = 3;
         BallStrike.resetGame();
         timeLeft = startLevel.GetComponent<levelConfig>().timeLimit;
-        GameObject lastLevel = currentLevel;
-        Destroy(lastLevel);
+        Destroy(currentLevel);
         playerLevel = 1;
         activatePulsate = false;
         currentLevel = Instantiate(startLevel, Vector3.zero, Quaternion.identity);
