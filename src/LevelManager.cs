@@ -200,7 +200,7 @@ public class LevelManager : MonoBehaviour {
         currentLevel = Instantiate(currentLevelPrefab, Vector3.zero, Quaternion.identity);
         // The countdown always starts from the timeLimit of the level prefab that was actually
         // spawned.
-        timeLeft = (currentLevel.GetComponent<levelConfig>().timeLimit);
+        timeLeft = currentLevel.GetComponent<levelConfig>().timeLimit;
     }
 
     //What occurs when the level timer runs out
@@ -251,7 +251,7 @@ public class LevelManager : MonoBehaviour {
             // The same prefab is respawned, so a timed-out level restarts where it stood instead
             // of going back to the start level.
             currentLevel = Instantiate(currentLevelPrefab, Vector3.zero, Quaternion.identity);
-            timeLeft = (currentLevel.GetComponent<levelConfig>().timeLimit);
+            timeLeft = currentLevel.GetComponent<levelConfig>().timeLimit;
             // The restarted level gets its stage's bonus, 10 s per level for levels 11 to 30. For
             // example, level 15 gets +(15-10)*10 = 50 s on top of timeLimit.
             if ((playerLevel <= 20) & (playerLevel > 10))
@@ -376,11 +376,11 @@ public class LevelManager : MonoBehaviour {
             
             //Assuming no child components, level is completed and move onto next
             //time bonus based on time left in level, current UI score is updated
-            BallStrike.player1Score += (((int)timeLeft) * (100));
+            BallStrike.player1Score += (int)timeLeft * 100;
             GameObject.Find("ScoreText").GetComponent<Text>().text = "Score:  " + BallStrike.player1Score.ToString();
             
             // This shows the level just finished, since playerLevel goes up on the next line.
-            ST.GetComponent<Text>().text = "<color=#00ff00>Bonus Points: " + (((int)timeLeft) * (100)) + "</color>\n\n<color=white>Level: " + playerLevel.ToString() + "</color>";
+            ST.GetComponent<Text>().text = "<color=#00ff00>Bonus Points: " + ((int)timeLeft * 100) + "</color>\n\n<color=white>Level: " + playerLevel.ToString() + "</color>";
             playerLevel += 1;
             // The next prefab is read from the old level's levelConfig before that level is
             // destroyed.
@@ -396,7 +396,7 @@ public class LevelManager : MonoBehaviour {
                 activatePulsate = false;
             }
             currentLevel = Instantiate(currentLevelPrefab, Vector3.zero, Quaternion.identity);
-            timeLeft = (currentLevel.GetComponent<levelConfig>().timeLimit);
+            timeLeft = currentLevel.GetComponent<levelConfig>().timeLimit;
             // Play pauses after each cleared level until isPlaying is set true again.
             isPlaying = false;
             ST.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
@@ -565,7 +565,7 @@ public class LevelManager : MonoBehaviour {
         }
 
         currentLevel = Instantiate(currentLevelPrefab, Vector3.zero, Quaternion.identity);
-        timeLeft = (currentLevel.GetComponent<levelConfig>().timeLimit);
+        timeLeft = currentLevel.GetComponent<levelConfig>().timeLimit;
         // The chosen level waits until isPlaying is set true again before the timer runs.
         isPlaying = false;
         RenderSettings.skybox.SetFloat("_Exposure", 1f);
