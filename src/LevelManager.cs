@@ -53,9 +53,9 @@ public class LevelManager : MonoBehaviour {
     /// </summary>
     private void writeGameData(string levelUp)
     {
-        int crnLevel = int.Parse(progress);
-        int clevel = int.Parse(levelUp);
-        if(clevel>crnLevel)
+        int savedStage = int.Parse(progress);
+        int newStage = int.Parse(levelUp);
+        if(newStage>savedStage)
         {
             File.WriteAllText(Application.dataPath + "/gameSave.txt", levelUp);
             progress = levelUp;
