@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The rules that the jobs rest on: stage boundaries, time bonuses, the save and the unlocked buttons.
+// The rules beneath what the game does: stage boundaries, time bonuses, the save and the unlocked buttons.
 public class RuleTests
 {
     // Clearing the level before a stage's first level brings in its sky, music, ice wall and bonus,

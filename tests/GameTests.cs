@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job, driven as the example drives the game: frames and thrown balls hitting named objects.
-public class JobTests
+// Each test plays one thing that the game does, as the example plays it: frames and balls hitting named objects.
+public class GameTests
 {
     static GameObject Find(string name) => GameObject.Find(name);
 
